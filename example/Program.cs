@@ -133,13 +133,17 @@ public static class Scenes
             else return "unknown input: " + token;
         }
         Host.SetInput(keys, buttons, horizontal, vertical);
+        var changes = new int[2];
         for (int frame = Math.Max(1, (int)MathF.Round(seconds / Frame)); frame > 0; frame--)
         {
             bool first = touch;
+            var before = new[] { Offset("TopFace"), Offset("BottomFace") };
             Host.Step(Frame, () => Contacts(first, dent));
             touch = false;
+            if (Offset("TopFace") != before[0]) changes[0]++;
+            if (Offset("BottomFace") != before[1]) changes[1]++;
         }
-        return Status();
+        return Status(changes);
     }
 
     /// <summary>What physics would report: the player entering the nearest bubble's trigger, and
@@ -154,12 +158,15 @@ public static class Scenes
         if (dent) player.gameObject.SendMessage("OnCollisionStay", new Collision(GameObject.Find("Ground"), new[] { new ContactPoint(ball) }));
     }
 
-    public static string Status()
+    /// <summary>What a player sees at the end of the step; the face halves say how often they
+    /// changed during it (a blink, a mouth flap).</summary>
+    static string Status(int[] changes)
     {
         var shown = new List<string> { "scene=" + SceneManager.GetActiveScene().name };
         if (Find<TMP_Text>() is TMP_Text text) shown.Add($"font={text.fontSize}");
         if (Find<Animator>() is Animator anim)
-            shown.Add($"top={Offset("TopFace")} bottom={Offset("BottomFace")} tint={Tint()} anim={anim.state}"
+            shown.Add($"top={Offset("TopFace")} topChanges={changes[0]} bottom={Offset("BottomFace")}"
+                + $" bottomChanges={changes[1]} tint={Tint()} anim={anim.state}"
                 + $" runStyle={anim.GetInteger("runStyle")} isMoving={anim.GetBool("isMoving")}"
                 + $" audio={anim.GetComponent<AudioSource>().isPlaying} facing={F(anim.transform.forward)}");
         if (Find<PlayerPowerupController>() is PlayerPowerupController player)
@@ -183,8 +190,8 @@ public static class Scenes
 
     static string Offset(string part)
     {
-        var offset = GameObject.Find(part).GetComponent<Renderer>().material.mainTextureOffset;
-        return $"({offset.x:F3},{offset.y:F3})";
+        var offset = GameObject.Find(part)?.GetComponent<Renderer>().material.mainTextureOffset;
+        return $"({offset?.x:F3},{offset?.y:F3})";
     }
 
     static string Tint()

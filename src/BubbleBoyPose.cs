@@ -35,6 +35,7 @@ public class BubbleBoyPose : MonoBehaviour
 
     float blinking = 0.1f, notBlinking = 3f, talking = 0.5f;
     bool isBlinking, isTalking, isOpen, isRunning;
+    bool wasPlaying;
     // Start is called before the first frame update
     void Awake()
     {
@@ -191,12 +192,13 @@ public class BubbleBoyPose : MonoBehaviour
             }
         }
 
-        // Talking follows the AudioSource every frame, so a T toggle lasts only until this check.
-        if(aud.isPlaying && !isTalking)
+        // Talking follows the AudioSource when it starts or stops; between those changes T toggles it.
+        if(aud.isPlaying && !wasPlaying)
         {
             isTalking = true;
         }
-        else if(!aud.isPlaying && isTalking) {isTalking = false; }
+        else if(!aud.isPlaying && wasPlaying) {isTalking = false; }
+        wasPlaying = aud.isPlaying;
 
         if(isTalking)
         {

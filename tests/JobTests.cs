@@ -63,7 +63,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Pose_face_starts_on_its_character_faces_the_camera_blinks_and_talks_with_its_audio()
+    public void Pose_face_starts_on_its_character_faces_the_camera_blinks_and_talks_with_its_audio_or_T()
     {
         Load("Pose");
         var boy = GameObject.Find("BubbleBoy").transform;
@@ -77,6 +77,12 @@ public class JobTests
         Assert.Equal(0, FramesUntilChange("BottomFace", 30));
         Run("talk");
         Assert.InRange(FramesUntilChange("BottomFace", 19), 1, 19);
+        Run("talk");
+        Assert.Equal(0, FramesUntilChange("BottomFace", 30));
+        Run("T");
+        Assert.InRange(FramesUntilChange("BottomFace", 19), 1, 19);
+        Run("T");
+        Assert.Equal(0, FramesUntilChange("BottomFace", 30));
     }
 
     [Fact]
