@@ -168,16 +168,16 @@ public static class Scenes
             shown.Add($"top={Offset("TopFace")} topChanges={changes[0]} bottom={Offset("BottomFace")}"
                 + $" bottomChanges={changes[1]} tint={Tint()} anim={anim.state}"
                 + $" runStyle={anim.GetInteger("runStyle")} isMoving={anim.GetBool("isMoving")}"
-                + $" audio={anim.GetComponent<AudioSource>().isPlaying} facing={F(anim.transform.forward)}");
+                + $" audio={anim.GetComponent<AudioSource>().isPlaying} facing={anim.transform.forward}");
         if (Find<PlayerPowerupController>() is PlayerPowerupController player)
-            shown.Add($"ball={F(player.transform.position)} health={player.health} speed=x{player.speedMultiplier}"
+            shown.Add($"ball={player.transform.position} health={player.health} speed=x{player.speedMultiplier}"
                 + $" bounce=x{player.bounceMultiplier} activatePowerup={player.activatePowerup}");
         foreach (var bubble in All<Powerup>())
             shown.Add($"bubble={typeof(Powerup).GetField("powerupType", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bubble)}"
-                + $"/{bubble.GetComponent<Renderer>().material.name}@{F(bubble.transform.position)}"
+                + $"/{bubble.GetComponent<Renderer>().material.name}@{bubble.transform.position}"
                 + $"/{MathF.Atan2(bubble.transform.forward.x, bubble.transform.forward.z) * 180 / MathF.PI:F0}deg");
         if (Find<ThidPersonController>() is ThidPersonController walker)
-            shown.Add($"walker={F(walker.transform.position)} facing={F(walker.transform.forward)}");
+            shown.Add($"walker={walker.transform.position} facing={walker.transform.forward}");
         if (Find<MeshFilter>() is MeshFilter ground) shown.Add($"dent={0 - ground.mesh.vertices.Min(v => v.y):F3}");
         return string.Join(" ", shown);
     }
@@ -185,8 +185,6 @@ public static class Scenes
     public static T Find<T>() => All<T>().FirstOrDefault();
 
     public static IEnumerable<T> All<T>() => Host.Objects.Select(o => o.GetComponent<T>()).Where(c => c != null);
-
-    static string F(Vector3 v) => $"({v.x:F2},{v.y:F2},{v.z:F2})";
 
     static string Offset(string part)
     {
