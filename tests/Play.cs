@@ -52,8 +52,11 @@ static class Play
     {
         float peak = 0;
         Run(line);
-        for (int frame = 0; frame < frames; frame++, Run(""))
+        for (int frame = 0; frame < frames; frame++)
+        {
             peak = System.Math.Max(peak, body.position.y);
+            Run("");
+        }
         return peak;
     }
 

@@ -61,8 +61,8 @@ namespace UnityEngine
             axes["Vertical"] = vertical;
         }
 
-        /// <summary>One frame: Start where due (objects made in Start too), the host's physics contacts, Update, coroutines;
-        /// then destroys and a scene load take effect.</summary>
+        /// <summary>One frame: Start where due (objects made in Start too), the host's physics
+        /// contacts, Update, coroutines; then destroys and a scene load take effect.</summary>
         public static void Step(float deltaTime, Action physics = null)
         {
             Time.deltaTime = deltaTime;
