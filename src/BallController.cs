@@ -35,9 +35,9 @@ public class BallController : MonoBehaviour
     {
         Actions.Rotate.Value = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
         Vector3 roll = new Vector3(Actions.Rotate.Value.x, 0, Actions.Rotate.Value.y);
-        controller.Move(roll * rollSpeed * powerup.speedMultiplier * Time.deltaTime);
 
         // Bounce and gravity as ThidPersonController jumps, the height scaled by the bounce boost.
+        // isGrounded still tells of last frame's vertical Move: the roll along the ground touches nothing.
         if (controller.isGrounded && velocity.y < 0)
         {
             velocity.y = -2f;
@@ -47,6 +47,7 @@ public class BallController : MonoBehaviour
             velocity.y = Mathf.Sqrt(bounceHeight * powerup.bounceMultiplier * -2f * gravity);
         }
         velocity.y += gravity * Time.deltaTime;
+        controller.Move(roll * rollSpeed * powerup.speedMultiplier * Time.deltaTime);
         controller.Move(velocity * Time.deltaTime);
     }
 }

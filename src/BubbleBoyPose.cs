@@ -197,7 +197,7 @@ public class BubbleBoyPose : MonoBehaviour
         {
             isTalking = true;
         }
-        else if(!aud.isPlaying && wasPlaying) {isTalking = false; }
+        else if(!aud.isPlaying && wasPlaying) {isTalking = false; if(isOpen) { Talk(); } }
         wasPlaying = aud.isPlaying;
 
         if(isTalking)

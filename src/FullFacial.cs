@@ -168,7 +168,7 @@ public class FullFacial : MonoBehaviour
         {
             isTalking = true;
         }
-        else if(!aud.isPlaying && isTalking) {isTalking = false; }
+        else if(!aud.isPlaying && isTalking) {isTalking = false; if(isOpen) { Talk(); } }
 
         // The mouth flaps only while the AudioSource plays, toggling every 0.1 to 0.3 s.
         if(isTalking)

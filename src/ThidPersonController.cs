@@ -55,9 +55,6 @@ public class ThidPersonController : MonoBehaviour
 
     private void HandleJumpAndGravity()
     {
-        // Check if the player is grounded
-        isGrounded = controller.isGrounded;
-
         // Reset vertical velocity if grounded
         if (isGrounded && velocity.y < 0)
         {
@@ -79,5 +76,9 @@ public class ThidPersonController : MonoBehaviour
 
         // Apply the velocity to the character
         controller.Move(velocity * Time.deltaTime);
+
+        // Check if the player is grounded
+        // Only this vertical pass touches the ground, so the flag is read here, for the next frame.
+        isGrounded = controller.isGrounded;
     }
 }

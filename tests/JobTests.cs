@@ -239,5 +239,6 @@ public class JobTests
         Run("Jump 0.2");
         Assert.Equal(2.5f, Peak(walker, "Jump"), 0.1f);
         Assert.Equal(0, walker.position.y);
+        Assert.Equal(2.5f, Peak(walker, "Horizontal=1 Jump"), 0.1f);
     }
 }

@@ -59,11 +59,12 @@ namespace UnityEngine
     {
         public bool isGrounded { get; private set; }
 
-        /// <summary>Moves by the motion, stopping at the floor plane y = 0.</summary>
+        /// <summary>Moves by the motion, stopping at the floor plane y = 0. isGrounded says the move
+        /// went down onto the floor: a move along it, or none, touches nothing.</summary>
         public void Move(Vector3 motion)
         {
             var position = transform.position + motion;
-            isGrounded = position.y <= 0;
+            isGrounded = motion.y < 0 && position.y <= 0;
             if (isGrounded) position.y = 0;
             transform.position = position;
         }
