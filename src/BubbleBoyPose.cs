@@ -20,10 +20,10 @@ public class BubbleBoyPose : MonoBehaviour
     { new Vector2(-.001f, .001f), new Vector2(-.006f, -.15f), new Vector2(-.0015f, -.29f), new Vector2(-.0035f, -.44f), new Vector2(-.009f, -.59f), new Vector2(-.001f, -.72f), new Vector2(-.001f, -.86f) };
     EXPRESSION expression = EXPRESSION.IDLE;
     /// <summary>
-    /// Column step in the face atlas. A face's x offset is the row x plus (expression + 0 or 1)
+    /// Column width in the face atlas. A face's x offset is the row x plus (expression + 0 or 1)
     /// times this: expression 2 blinking gives row x + 3 × 0.125 = row x + 0.375.
     /// </summary>
-    float magicX = 0.125f;
+    float columnWidth = 0.125f;
 
 
 
@@ -90,7 +90,7 @@ public class BubbleBoyPose : MonoBehaviour
         else { BlinkInt = 0; }
         // A blink changes only the top face, moving it one column along from the expression's
         // column.
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + BlinkInt) * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + BlinkInt) * columnWidth), PeepOffset[currPeep].y);
         TFaceRen.material.mainTextureOffset = offset;
     }
     void Talk()
@@ -100,7 +100,7 @@ public class BubbleBoyPose : MonoBehaviour
         if (isOpen) TalkInt = 1;
         else { TalkInt = 0; }
         // Each call flips the bottom face between the expression's column and the one after it.
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + TalkInt) * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + TalkInt) * columnWidth), PeepOffset[currPeep].y);
         BFaceRen.material.mainTextureOffset = offset;
     }
     void changeState(EXPRESSION _expression)
@@ -116,7 +116,7 @@ public class BubbleBoyPose : MonoBehaviour
 
         // Both halves return to the expression's base column, which also cancels any blink or open
         // mouth in progress.
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + ((int)expression * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + ((int)expression * columnWidth), PeepOffset[currPeep].y);
         TFaceRen.material.mainTextureOffset = offset;
         BFaceRen.material.mainTextureOffset = offset;
     }

@@ -16,7 +16,7 @@ public class FullFacial : MonoBehaviour
     Vector2[] PeepOffset = new Vector2[]
     { new Vector2(-.001f, .001f), new Vector2(-.006f, -.15f), new Vector2(-.0015f, -.29f), new Vector2(-.0035f, -.44f), new Vector2(-.009f, -.59f), new Vector2(-.001f, -.72f), new Vector2(-.001f, -.86f) };
     EXPRESSION expression = EXPRESSION.IDLE;
-    float magicX = 0.125f;
+    float columnWidth = 0.125f;
 
 
 
@@ -81,7 +81,7 @@ public class FullFacial : MonoBehaviour
         int BlinkInt;
         if(isblinking) BlinkInt = 1;
         else { BlinkInt = 0; }
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + BlinkInt) * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + BlinkInt) * columnWidth), PeepOffset[currPeep].y);
         TFaceRen.material.mainTextureOffset = offset;
     }
     void Talk()
@@ -90,7 +90,7 @@ public class FullFacial : MonoBehaviour
         int TalkInt;
         if (isOpen) TalkInt = 1;
         else { TalkInt = 0; }
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + TalkInt) * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + (((int)expression + TalkInt) * columnWidth), PeepOffset[currPeep].y);
         BFaceRen.material.mainTextureOffset = offset;
     }
     void changeState(EXPRESSION _expression)
@@ -104,7 +104,7 @@ public class FullFacial : MonoBehaviour
 
         // Both halves return to the expression's base column, cancelling any blink or open mouth
         // in progress.
-        Vector2 offset = new Vector2(PeepOffset[currPeep].x + ((int)expression * magicX), PeepOffset[currPeep].y);
+        Vector2 offset = new Vector2(PeepOffset[currPeep].x + ((int)expression * columnWidth), PeepOffset[currPeep].y);
         TFaceRen.material.mainTextureOffset = offset;
         BFaceRen.material.mainTextureOffset = offset;
     }
