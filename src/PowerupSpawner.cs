@@ -29,7 +29,7 @@ public class PowerupSpawner : MonoBehaviour
         {
             var powerup = Instantiate(powerupPrefab, spawnLoc.position, spawnLoc.rotation);
             // Parenting is what lets OnPowerupCollected find the spawn point again.
-            powerup.transform.parent = spawnLoc.transform;
+            powerup.transform.parent = spawnLoc;
             var powerupScript = powerup.GetComponent<Powerup>();
             if(powerupScript != null ) 
             {

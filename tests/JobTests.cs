@@ -6,7 +6,7 @@ using TMPro;
 using Xunit;
 using static Play;
 
-/// <summary>One test a job of ../shared/JOBS.md.</summary>
+/// <summary>One test for each thing the game does.</summary>
 public class JobTests
 {
     const float PoseRowX = -0.0015f, BallRowX = -0.001f;
